@@ -129,12 +129,10 @@ namespace KNmCabonBD
                 if (value == null) { return DBNull.Value; }
                 return value;
             }
-            catch (TimeoutException)
+            catch (TimeoutException e)
             {
                 InicializaServer();
-                Object value = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (value == null) { return DBNull.Value; }
-                return value;
+                throw new COMException(e.GetType().FullName + Message);
             }
             catch (Exception e)
             {
@@ -365,13 +363,13 @@ namespace KNmCabonBD
             {
                 p_data_out = 0;
                 p_txtError = e.Message;
-                return 0;
+                return 1;
             }
             catch (TimeoutException e)
             {
                 p_data_out = 0;
                 p_txtError = e.Message;
-                return 0;
+                return 1;
             }
             catch (Exception e)
             {
@@ -584,14 +582,10 @@ namespace KNmCabonBD
                 return value;
 
             }
-            catch (TimeoutException)
+            catch (TimeoutException e)
             {
                 InicializaServer();
-                var vargs = (object[])pDataIN;
-
-                value = com.EjecutarSQL(vargs, out object[] pValue, out pStError);
-                pDataOUT = (Object)pValue;
-                return value;
+                throw new COMException(e.GetType().FullName + "  " + Message);
             }
             catch (Exception e)
             {
@@ -617,6 +611,10 @@ namespace KNmCabonBD
         {
             g_valueA = valueA;
             g_valueB = valueB;
+            if (com != null)
+            {
+                ((IClientChannel)com).Abort();
+            }
             com = new ServiceWrapper<ServiceReference.IKNmCabonWCF>(valueA, valueB).Channel;
 
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.ServiceModel;
 using KNmCabonBD;
@@ -136,9 +137,35 @@ public class KNmCabonTests : IDisposable
         int logins = AppServer.AppServer.Logins;
         host.Abort();
         host = AppServer.AppServer.Open(address);
-        Assert.Equal(0, server.EjecutarSQL(new object[] { "SELECT 2" }, out object data, out _));
-        Assert.Equal("SELECT 2", ((object[])data)[1]);
+        object parameters = "", owner = "";
+        server.AS_GetRecords("Clientes", -1, out _, 0, "SELECT 2", ref parameters, ref owner);
+        Assert.Equal("command 'SELECT 2', 1 params ''", owner);
         Assert.Equal(logins + 1, AppServer.AppServer.Logins);
+    }
+
+    [Fact]
+    public void ChangesThatTimeOutAfterTheServerMadeThemAreNotSentAgain()
+    {
+        var com = typeof(KNmCabon).GetField("com", BindingFlags.NonPublic | BindingFlags.Instance);
+        Action shortTimeout = () => ((IContextChannel)com.GetValue(server)).OperationTimeout = TimeSpan.FromSeconds(1);
+        AppServer.AppServer.Delay = TimeSpan.FromSeconds(2);
+        string provider = "P" + Guid.NewGuid().ToString("N");
+        object owner = "";
+        int statements = AppServer.AppServer.Statements;
+        try
+        {
+            shortTimeout();
+            Assert.Throws<COMException>(() => server.AS_ApplyUpdates(provider, "a", 0, out _, ref owner));
+            shortTimeout();
+            Assert.Throws<COMException>(() => server.EjecutarSQL(new object[] { "UPDATE t" }, out _, out _));
+        }
+        finally
+        {
+            AppServer.AppServer.Delay = TimeSpan.Zero;
+        }
+        object parameters = "";
+        Assert.Equal("a", server.AS_GetRecords(provider, -1, out _, 0, "", ref parameters, ref owner));
+        Assert.Equal(statements + 1, AppServer.AppServer.Statements);
     }
 
     [Fact]

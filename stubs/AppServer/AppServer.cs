@@ -14,10 +14,12 @@ namespace AppServer
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerSession, IncludeExceptionDetailInFaults = true)]
     public class AppServer : IKNmCabonWCF
     {
-        // What every session sees: the providers' records, the logins and the outputs updated by program.
+        // What every session sees: the providers' records, the logins, the statements run and the outputs updated by program.
         static readonly Dictionary<string, List<object>> providers = new Dictionary<string, List<object>>();
         public static readonly Dictionary<string, int> Salidas = new Dictionary<string, int>();
-        public static int Logins;
+        public static int Logins, Statements;
+        // How long a call that changes data takes to answer after it made its change.
+        public static TimeSpan Delay;
 
         string empresa = "";
 
@@ -59,6 +61,7 @@ namespace AppServer
             var records = Provider(ProviderName);
             lock (records)
                 records.Add(Delta);
+            Thread.Sleep(Delay);
             ErrorCount = 0;
             return null;
         }
@@ -174,6 +177,8 @@ namespace AppServer
             }
             pStError = "";
             pDataOUT = new object[] { empresa, pDataIN[0], pDataIN.Length - 1 };
+            Interlocked.Increment(ref Statements);
+            Thread.Sleep(Delay);
             return 0;
         }
     }
