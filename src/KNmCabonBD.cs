@@ -482,7 +482,7 @@ namespace KNmCabonBD
             {
                 object[] vargs = (object[])pArrPrograma;
                 com.BuscarPathProgramaArreglo(vargs, pStParams, pStTipUsua, pStCodUsua, out object[] pValue);
-                pDataOUT = (Object)pValue;
+                pDataOUT = pValue;
             }
             catch (FaultException e)
             {
@@ -566,7 +566,7 @@ namespace KNmCabonBD
             {
                 var vargs = (object[])pDataIN;
                 value = com.EjecutarSQL(vargs, out object[] pValue, out pStError);
-                pDataOUT = (Object)pValue;
+                pDataOUT = pValue;
                 return value;
             }
             catch (FaultException e)
@@ -578,7 +578,7 @@ namespace KNmCabonBD
                 InicializaServer();
                 var vargs = (object[])pDataIN;
                 value = com.EjecutarSQL(vargs, out object[] pValue, out pStError);
-                pDataOUT = (Object)pValue;
+                pDataOUT = pValue;
                 return value;
 
             }
