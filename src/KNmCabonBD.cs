@@ -509,8 +509,7 @@ namespace KNmCabonBD
             try
             {
                 object[] vargs = (object[])pDataIN;
-                int value = com.GenerarRMT(vargs);
-                return value;
+                return com.GenerarRMT(vargs);
             }
             catch (FaultException e)
             {
